@@ -200,14 +200,14 @@ namespace LimitlessConnector
             // The group is checked before the network settings. A bad group number therefore
             // throws NotSupportedException even when no address is configured.
             if (GroupNo < 1 || GroupNo > 4)
-                throw new NotSupportedException(); // Only group numbers 1-4 are supported
+                throw new InvalidGroupNumberException();
 
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
 
             // Only 2 to 27 is accepted. For example, 1 or 28 throws before anything is sent, so
             // GetBrightnessCommand is only ever called with values in this range.
             if (Brightness < 2 || Brightness > 27)
-                throw new NotSupportedException(); // Brightness levels other than 2-27 not supported
+                throw new BrightnessNotSupportedException();
 
 
             DatagramSocket datagramSocket = new DatagramSocket();
@@ -236,14 +236,14 @@ namespace LimitlessConnector
         public async Task SetColor(int GroupNo, int Color)
         {
             if (GroupNo < 1 || GroupNo > 4)
-                throw new NotSupportedException(); // Only group numbers 1-4 are supported
+                throw new InvalidGroupNumberException();
 
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
 
             // Colors 0 to 255 are accepted, for example 0 and 255 both pass and 256 throws. A
             // value in this range fits in a single byte.
             if (Color < 0 || Color > 255)
-                throw new NotSupportedException();
+                throw new ColorNotSupportedException();
 
             DatagramSocket datagramSocket = new DatagramSocket();
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
