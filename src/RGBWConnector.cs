@@ -62,7 +62,7 @@ namespace LimitlessConnector
             // is sent and the caller gets NetworkSettingsEmptyExceptions.
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
 
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter Writer = new DataWriter(outputStream))
             {
@@ -80,7 +80,7 @@ namespace LimitlessConnector
         {
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
 
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter writer = new DataWriter(outputStream))
             {
@@ -96,7 +96,7 @@ namespace LimitlessConnector
         public async Task EnableGroup(int GroupNo)
         {
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter Writer = new DataWriter(outputStream))
             {
@@ -124,7 +124,7 @@ namespace LimitlessConnector
         public async Task DisableGroup(int GroupNo)
         {
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter Writer = new DataWriter(outputStream))
             {
@@ -151,7 +151,7 @@ namespace LimitlessConnector
         public async Task EnableProgramMode()
         {
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter writer = new DataWriter(outputStream))
             {
@@ -166,7 +166,7 @@ namespace LimitlessConnector
         public async Task IncreaseSpeed()
         {
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter writer = new DataWriter(outputStream))
             {
@@ -181,7 +181,7 @@ namespace LimitlessConnector
         public async Task DecreaseSpeed()
         {
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter writer = new DataWriter(outputStream))
             {
@@ -210,7 +210,7 @@ namespace LimitlessConnector
                 throw new BrightnessNotSupportedException();
 
 
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter writer = new DataWriter(outputStream))
             {
@@ -219,8 +219,7 @@ namespace LimitlessConnector
                 // packet follows.
                 await this.EnableGroup(GroupNo);
                 // This 100 ms gap keeps the enable packet and the brightness packet apart.
-                // Thread.Sleep blocks the calling thread for that time rather than yielding.
-                System.Threading.Thread.Sleep(100);
+                await Task.Delay(100);
                 // This is written to the outer stream, not the one EnableGroup used. Both go to
                 // the same host and port.
                 writer.WriteBytes(LimitlessRGBWCommands.GetBrightnessCommand(Brightness));
@@ -245,16 +244,16 @@ namespace LimitlessConnector
             if (Color < 0 || Color > 255)
                 throw new ColorNotSupportedException();
 
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter writer = new DataWriter(outputStream))
             {
                 // GetColorCommand takes no group number, so the group must be addressed with its
                 // enable packet before the color packet for the color to reach it.
                 await this.EnableGroup(GroupNo);
-                // This is the same 100 ms blocking gap as in SetBrightness, between the group
+                // This is the same 100 ms gap as in SetBrightness, between the group
                 // enable packet and the color packet.
-                System.Threading.Thread.Sleep(100);
+                await Task.Delay(100);
                 writer.WriteBytes(LimitlessRGBWCommands.GetColorCommand(Color));
                 await writer.StoreAsync();
             }
@@ -286,7 +285,7 @@ namespace LimitlessConnector
             if (!HasNetworkSettings) throw new NetworkSettingsEmptyExceptions();
 
 
-            DatagramSocket datagramSocket = new DatagramSocket();
+            using (DatagramSocket datagramSocket = new DatagramSocket())
             using (IOutputStream outputStream = await datagramSocket.GetOutputStreamAsync(new HostName(this.m_HostName), m_Port))
             using (DataWriter writer = new DataWriter(outputStream))
             {
@@ -297,9 +296,8 @@ namespace LimitlessConnector
                 {
                     writer.WriteBytes(new byte[3] { 0x42, 0x00, 0x55 });
                     await writer.StoreAsync();
-                    // This 100 ms blocking pause separates the two packets of the white-mode
-                    // sequence.
-                    System.Threading.Thread.Sleep(100);
+                    // This 100 ms pause separates the two packets of the white-mode sequence.
+                    await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xC2, 0x00, 0x55 });
                     await writer.StoreAsync();
                 }
@@ -307,7 +305,7 @@ namespace LimitlessConnector
                 {
                     writer.WriteBytes(new byte[3] { 0x45, 0x00, 0x55 });
                     await writer.StoreAsync();
-                    System.Threading.Thread.Sleep(100);
+                    await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xC5, 0x00, 0x55 });
                     await writer.StoreAsync();
                 }
@@ -315,7 +313,7 @@ namespace LimitlessConnector
                 {
                     writer.WriteBytes(new byte[3] { 0x47, 0x00, 0x55 });
                     await writer.StoreAsync();
-                    System.Threading.Thread.Sleep(100);
+                    await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xC7, 0x00, 0x55 });
                     await writer.StoreAsync();
                 }
@@ -323,7 +321,7 @@ namespace LimitlessConnector
                 {
                     writer.WriteBytes(new byte[3] { 0x49, 0x00, 0x55 });
                     await writer.StoreAsync();
-                    System.Threading.Thread.Sleep(100);
+                    await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xC9, 0x00, 0x55 });
                     await writer.StoreAsync();
                 }
@@ -331,7 +329,7 @@ namespace LimitlessConnector
                 {
                     writer.WriteBytes(new byte[3] { 0x4b, 0x00, 0x55 });
                     await writer.StoreAsync();
-                    System.Threading.Thread.Sleep(100);
+                    await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xCB, 0x00, 0x55 });
                     await writer.StoreAsync();
                 }

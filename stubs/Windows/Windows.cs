@@ -24,8 +24,10 @@ namespace Windows.Networking.Sockets
 {
     using Windows.Storage.Streams;
 
-    public class DatagramSocket
+    public class DatagramSocket : IDisposable
     {
+        private UdpClient m_Client;
+
         /// <summary>
         /// Gives a stream whose datagrams go to the host (name resolved) and port. The socket is not
         /// connected, so a send to a port where nothing listens goes out without error.
@@ -34,7 +36,16 @@ namespace Windows.Networking.Sockets
         {
             IPAddress[] addresses = await Dns.GetHostAddressesAsync(remoteHostName.CanonicalName);
             IPEndPoint remote = new IPEndPoint(addresses[0], int.Parse(remoteServiceName));
-            return new UdpOutputStream(new UdpClient(remote.AddressFamily), remote);
+            m_Client = new UdpClient(remote.AddressFamily);
+            return new UdpOutputStream(m_Client, remote);
+        }
+
+        /// <summary>
+        /// Closes the socket; disposing a stream from it leaves the socket open.
+        /// </summary>
+        public void Dispose()
+        {
+            m_Client?.Dispose();
         }
 
         private class UdpOutputStream : IOutputStream
@@ -55,7 +66,6 @@ namespace Windows.Networking.Sockets
 
             public void Dispose()
             {
-                m_Client.Dispose();
             }
         }
     }

@@ -26,12 +26,16 @@ public sealed class RGBWConnectorTests : IDisposable
 
     /// <summary>
     /// Receives the given datagrams in order (each as hex bytes, "42 00 55"), then checks that no other arrives.
+    /// Each sender's socket must be closed by then, so its port can be bound again.
     /// </summary>
     private void Expect(params string[] datagrams)
     {
         IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
         foreach (string expected in datagrams)
+        {
             Assert.Equal(expected, BitConverter.ToString(m_Bridge.Receive(ref from)).Replace('-', ' '));
+            new UdpClient(from.Port).Dispose();
+        }
         m_Bridge.Client.ReceiveTimeout = 300;
         Assert.Throws<SocketException>(() => m_Bridge.Receive(ref from));
     }
