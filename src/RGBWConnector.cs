@@ -294,7 +294,7 @@ namespace LimitlessConnector
                 // leave as one datagram.
                 if (GroupNo == 0)
                 {
-                    writer.WriteBytes(new byte[3] { 0x42, 0x00, 0x55 });
+                    writer.WriteBytes(LimitlessRGBWCommands.Enable_All);
                     await writer.StoreAsync();
                     // This 100 ms pause separates the two packets of the white-mode sequence.
                     await Task.Delay(100);
@@ -303,7 +303,7 @@ namespace LimitlessConnector
                 }
                 else if (GroupNo == 1)
                 {
-                    writer.WriteBytes(new byte[3] { 0x45, 0x00, 0x55 });
+                    writer.WriteBytes(LimitlessRGBWCommands.Enable_Group1);
                     await writer.StoreAsync();
                     await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xC5, 0x00, 0x55 });
@@ -311,7 +311,7 @@ namespace LimitlessConnector
                 }
                 else if (GroupNo == 2)
                 {
-                    writer.WriteBytes(new byte[3] { 0x47, 0x00, 0x55 });
+                    writer.WriteBytes(LimitlessRGBWCommands.Enable_Group2);
                     await writer.StoreAsync();
                     await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xC7, 0x00, 0x55 });
@@ -319,7 +319,7 @@ namespace LimitlessConnector
                 }
                 else if (GroupNo == 3)
                 {
-                    writer.WriteBytes(new byte[3] { 0x49, 0x00, 0x55 });
+                    writer.WriteBytes(LimitlessRGBWCommands.Enable_Group3);
                     await writer.StoreAsync();
                     await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xC9, 0x00, 0x55 });
@@ -327,7 +327,7 @@ namespace LimitlessConnector
                 }
                 else if (GroupNo == 4)
                 {
-                    writer.WriteBytes(new byte[3] { 0x4b, 0x00, 0x55 });
+                    writer.WriteBytes(LimitlessRGBWCommands.Enable_Group4);
                     await writer.StoreAsync();
                     await Task.Delay(100);
                     writer.WriteBytes(new byte[3] { 0xCB, 0x00, 0x55 });
